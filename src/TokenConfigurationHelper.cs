@@ -93,11 +93,10 @@ namespace Telverel.VUE.API.Security
             CacheItemPolicy policy = new CacheItemPolicy();
             
             double dblCacheTimeOUt = 0.0;
-            // Default of 8 hours; a CacheTimeOut setting that fails to parse sets the value to 0,
-            // not back to 8.
+            // Default of 8 hours; a CacheTimeOut setting that fails to parse leaves it in place.
             dblCacheTimeOUt = 8; //Cache memory time-out interval of contents in hours currently set to 8 hours which is equal to 1 work day should be modified based on needs
-            if (ConfigurationManager.AppSettings["CacheTimeOut"] != null)
-                double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"].ToString(), out dblCacheTimeOUt);
+            if (ConfigurationManager.AppSettings["CacheTimeOut"] != null && double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"].ToString(), out double dblSetting))
+                dblCacheTimeOUt = dblSetting;
             //Check if data exist in cache 
             if (cache.Contains("TOKENCONFIGURATIONS"))
             {
