@@ -34,8 +34,8 @@ namespace Telverel.VUE.API.Security
 
                     if (isArray)
                     {
-                        // Array elements that cannot become objects are dropped from the result,
-                        // not copied through.
+                        // Plain values in the array are copied through; other elements that cannot
+                        // become objects are dropped from the result.
                         InputJArray = RemovePIIFieldsFromJArray(InputJArray);
                         return InputJArray.ToString();
                     }
@@ -108,14 +108,16 @@ namespace Telverel.VUE.API.Security
                 JObject jObject;
                 try
                 {
-                    // Throws for values that are not objects, which the catch below turns into a
-                    // skip.
+                    // Throws for values that are not objects; the catch below copies plain values
+                    // through and skips the rest.
                     jObject = JObject.FromObject(jToken);
                     RemovePIIFields(jObject);
                     filteredJArray.Add(jObject);
                 }
                 catch (Exception)
                 {
+                    if (jToken is JValue)
+                        filteredJArray.Add(jToken);
                     continue;
                 }
 

@@ -21,13 +21,13 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void RemovesFieldsFromEachArrayElementAndDropsNonObjects()
+        public void RemovesFieldsFromEachArrayElementAndKeepsPlainValues()
         {
             string input = @"[ { ""name"": ""ann"", ""id"": 1 }, 5, { ""id"": 2, ""inner"": { ""Email"": ""b@c.d"", ""ok"": true } }, ""text"" ]";
 
             var result = JArray.Parse(PIIFieldHandler.RemovePII(input));
 
-            var expected = JArray.Parse(@"[ { ""id"": 1 }, { ""id"": 2, ""inner"": { ""ok"": true } } ]");
+            var expected = JArray.Parse(@"[ { ""id"": 1 }, 5, { ""id"": 2, ""inner"": { ""ok"": true } }, ""text"" ]");
             Assert.True(JToken.DeepEquals(expected, result), result.ToString());
         }
 
