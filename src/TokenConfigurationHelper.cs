@@ -98,10 +98,10 @@ namespace Telverel.VUE.API.Security
             if (ConfigurationManager.AppSettings["CacheTimeOut"] != null && double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"].ToString(), out double dblSetting))
                 dblCacheTimeOUt = dblSetting;
             //Check if data exist in cache 
-            if (cache.Contains("TOKENCONFIGURATIONS"))
+            if (cache["TOKENCONFIGURATIONS"] is string cachedConfigs)
             {
                 // Cached as a JSON string, so each caller gets its own deserialized list.
-                listdata = JsonConvert.DeserializeObject<List<TokenAttrubutes>>(Convert.ToString(cache["TOKENCONFIGURATIONS"]));
+                listdata = JsonConvert.DeserializeObject<List<TokenAttrubutes>>(cachedConfigs);
                 policy.AbsoluteExpiration = DateTime.Now.AddHours(dblCacheTimeOUt);
                 // Add does not replace an existing entry, so this leaves the first expiry in
                 // place.
