@@ -54,7 +54,7 @@ namespace Telverel.VUE.API.Security
             var client = new HttpClient();
             // A missing setting gives null here, and the Uri constructor then throws, which is
             // logged and rethrown.
-            var url = Convert.ToString(ConfigurationManager.AppSettings["TokenConfigServiceURL"]);
+            var url = ConfigurationManager.AppSettings["TokenConfigServiceURL"];
            
             try
             {
@@ -92,10 +92,9 @@ namespace Telverel.VUE.API.Security
             ObjectCache cache = MemoryCache.Default;
             CacheItemPolicy policy = new CacheItemPolicy();
             
-            double dblCacheTimeOUt = 0.0;
             // Default of 8 hours; a CacheTimeOut setting that fails to parse leaves it in place.
-            dblCacheTimeOUt = 8; //Cache memory time-out interval of contents in hours currently set to 8 hours which is equal to 1 work day should be modified based on needs
-            if (ConfigurationManager.AppSettings["CacheTimeOut"] != null && double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"].ToString(), out double dblSetting))
+            double dblCacheTimeOUt = 8; //Cache memory time-out interval of contents in hours currently set to 8 hours which is equal to 1 work day should be modified based on needs
+            if (ConfigurationManager.AppSettings["CacheTimeOut"] != null && double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"], out double dblSetting))
                 dblCacheTimeOUt = dblSetting;
             //Check if data exist in cache 
             if (cache["TOKENCONFIGURATIONS"] is string cachedConfigs)
