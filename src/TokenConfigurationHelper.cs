@@ -94,7 +94,7 @@ namespace Telverel.VUE.API.Security
             
             // Default of 8 hours; a CacheTimeOut setting that fails to parse leaves it in place.
             double dblCacheTimeOUt = 8; //Cache memory time-out interval of contents in hours currently set to 8 hours which is equal to 1 work day should be modified based on needs
-            if (ConfigurationManager.AppSettings["CacheTimeOut"] != null && double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"], out double dblSetting))
+            if (double.TryParse(ConfigurationManager.AppSettings["CacheTimeOut"], out double dblSetting))
                 dblCacheTimeOUt = dblSetting;
             //Check if data exist in cache 
             if (cache["TOKENCONFIGURATIONS"] is string cachedConfigs)
